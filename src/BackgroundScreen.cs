@@ -52,7 +52,7 @@ namespace ProjectPuzzle
             byte fade = TransitionAlpha;
 
             // Blending is off because the background is opaque and covers the whole viewport.
-            spriteBatch.Begin(SpriteBlendMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
 
             spriteBatch.Draw(backgroundTexture, fullscreen,
                              new Color(fade, fade, fade));

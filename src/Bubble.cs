@@ -707,7 +707,7 @@ namespace ProjectPuzzle
                 // re-assigning its color.  (Use this as a check to see if its in the inventory
                 // since this function is only called to draw bubbles in these two situations)
                 if (bDangerCol[m_nCol] && !m_bInventory)
-                    tempCol = new Color(255, 255, 255, dangerColAlpha);
+                    tempCol = new Color(255, 255, 255, (int)dangerColAlpha);
 
                 // Draw the bubble
                 m_AnimationSet.Draw(spriteBatch, transatedPos, 

@@ -1825,7 +1825,7 @@ namespace ProjectPuzzle
             {
                 m_nDestroyedBubbleCount += 1;
             }
-            else if (m_GameObjective.CurrentObjective == GameObjectives.DESTROY_X_NUMBER_OF_SPECIFIC_COLOR &&
+            else if (m_GameObjective.CurrentObjective == GameObjectives.DESTROY_SINGLE_COLOR_X_TIMES &&
                       b.BubbleColorMatches(m_ObjectiveBubbleColor, false))
             {
                 m_nDestroyedBubbleCount += 1;

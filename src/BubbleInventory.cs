@@ -92,10 +92,10 @@ namespace ProjectPuzzle
         {
             m_BatteryChargeList = new List<BatteryCharge>();
             m_GameplayScreen = gameplayScreen;
-            m_BubbleColorBank = new int[(int)Bubble.BubbleColor.NUM_BUBBLE_COLORS];
-            m_Battery = new Battery[(int)Bubble.BubbleColor.NUM_BUBBLE_COLORS];
+            m_BubbleColorBank = new int[(int)Bubble.BubbleColor.MAX_BUBBLE_COLORS];
+            m_Battery = new Battery[(int)Bubble.BubbleColor.MAX_BUBBLE_COLORS];
 
-            for (int index = 0; index < (int)Bubble.BubbleColor.NUM_BUBBLE_COLORS; index++)
+            for (int index = 0; index < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; index++)
             {
                 m_Battery[index] = new Battery();
                 // The sheet holds one frame per battery state, and the frame index equals the
@@ -145,7 +145,7 @@ namespace ProjectPuzzle
             m_Battery[3].m_BatteryCharge.m_Position.X += xOffset;
             m_Battery[3].m_BatteryCharge.m_Position.Y += yDelta;
 
-            m_BubbleNumberText = new string[(int)Bubble.BubbleColor.NUM_BUBBLE_COLORS];
+            m_BubbleNumberText = new string[(int)Bubble.BubbleColor.MAX_BUBBLE_COLORS];
             m_SpriteFont = font;
 
             m_Difficulty = difficulty;
@@ -177,7 +177,7 @@ namespace ProjectPuzzle
         //! Reset the inventory
         public void ResetInventory()
         {
-            for (int index = 0; index < (int)Bubble.BubbleColor.NUM_BUBBLE_COLORS; index++)
+            for (int index = 0; index < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; index++)
             {
                 m_BubbleColorBank[index] = m_nStartingAmount;
                 m_BubbleNumberText[index] = m_BubbleColorBank[index].ToString();
@@ -197,7 +197,7 @@ namespace ProjectPuzzle
         public int GetTotalInventoryCount()
         {
             int amount = 0;
-            for (int index = 0; index < (int)Bubble.BubbleColor.NUM_BUBBLE_COLORS; index++)
+            for (int index = 0; index < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; index++)
             {
                 amount += GetBubbleColorCount((Bubble.BubbleColor)index);
             }
@@ -212,9 +212,9 @@ namespace ProjectPuzzle
             // replaces the earlier one.
             Bubble.BubbleColor returnColor = Bubble.BubbleColor.BUBBLE_COLOR_NONE;
 
-            for (int index = 0; index < (int)Bubble.BubbleColor.NUM_BUBBLE_COLORS; index++)
+            for (int index = 0; index < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; index++)
             {
-                for (int index2 = 0; index2 < (int)Bubble.BubbleColor.NUM_BUBBLE_COLORS; index2++)
+                for (int index2 = 0; index2 < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; index2++)
                 {
                     if (GetBubbleColorCount((Bubble.BubbleColor)index) <= GetBubbleColorCount((Bubble.BubbleColor)index2))
                     {
@@ -236,7 +236,7 @@ namespace ProjectPuzzle
         public int GetTotalColorCount(bool bCountingOriginals)
         {
             int colorCount = 0;
-            for (int index = 0; index < (int)Bubble.BubbleColor.NUM_BUBBLE_COLORS; index++)
+            for (int index = 0; index < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; index++)
             {
                 // Amount of all colors combined
                 colorCount += GetBubbleColorCount((Bubble.BubbleColor)index);
@@ -244,7 +244,7 @@ namespace ProjectPuzzle
             if (!bCountingOriginals)
             {
                 // Subtract the original amount we start with
-                colorCount -= (m_nStartingAmount * (int)Bubble.BubbleColor.NUM_BUBBLE_COLORS);
+                colorCount -= (m_nStartingAmount * (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS);
             }
             if (colorCount < 0)
             {
@@ -269,7 +269,7 @@ namespace ProjectPuzzle
                 else
                 {
                     // We want the color, but it's not here, take away a point from the other colors
-                    for (int index = 0; index < (int)Bubble.BubbleColor.NUM_BUBBLE_COLORS; index++)
+                    for (int index = 0; index < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; index++)
                     {
                         // Get a color that's not the color we want
                         if (index != (int) color)
@@ -337,7 +337,7 @@ namespace ProjectPuzzle
         public void Update(GameTime gameTime)
         {
             float fTimeDelta = (float)gameTime.ElapsedGameTime.TotalMilliseconds;
-            for (int index = 0; index < (int)Bubble.BubbleColor.NUM_BUBBLE_COLORS; index++)
+            for (int index = 0; index < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; index++)
             {
                 if (m_Battery[index].m_nNetGain != 0)
                 {
@@ -396,7 +396,7 @@ namespace ProjectPuzzle
             float fSin = (float)Math.Sin(dbSeconds * 6.0) + 1.0f;
             float fAlpha = 1.0f + (fSin * 0.1f);
             
-            for (int index = 0; index < (int)Bubble.BubbleColor.NUM_BUBBLE_COLORS; index++)
+            for (int index = 0; index < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; index++)
             {
                 Vector2 stringSize = m_SpriteFont.MeasureString(m_BubbleNumberText[index]);
 

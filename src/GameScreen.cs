@@ -4,11 +4,6 @@ using Microsoft.Xna.Framework.Input;
 namespace ProjectPuzzle
 {
     /// <summary>
-    /// A screen fades in through TransitionOn to Active, and fades out through TransitionOff to
-    /// Hidden, or is removed if it is exiting.
-    /// </summary>
-    public enum ScreenState { TransitionOn, Active, TransitionOff, Hidden, }
-    /// <summary>
     /// Base for every screen. TransitionPosition runs from 0 (fully shown) to 1 (fully gone), and
     /// Update moves it and sets ScreenState.
     /// </summary>

@@ -80,19 +80,19 @@ namespace ProjectPuzzle
             PLAYER_ONE_INVENTORY_POS.Y = 601;
             PLAYER_TWO_INVENTORY_POS.Y = 601;
             // Each table has one slot per difficulty, indexed by the enum cast to int, so every
-            // difficulty used must be below MAX_DIFFICULTY.
-            STARTING_BUBBLE_NUM = new int[(int)GameDifficulty.MAX_DIFFICULTY];
+            // difficulty used must be below NUM_DIFFICULTY_MODES.
+            STARTING_BUBBLE_NUM = new int[(int)GameDifficulty.NUM_DIFFICULTY_MODES];
             STARTING_BUBBLE_NUM[(int)GameDifficulty.DIFFICULTY_EASY] = 30;
             STARTING_BUBBLE_NUM[(int)GameDifficulty.DIFFICULTY_NORMAL] = 40;
             STARTING_BUBBLE_NUM[(int)GameDifficulty.DIFFICULTY_HARD] = 50;
             // Harder settings use a shorter time: 1.2, 0.9, 0.6. Quitting from the pause menu
             // writes these same values back.
-            BUBBLE_SPAWN_TIME = new float[(int)GameDifficulty.MAX_DIFFICULTY];
+            BUBBLE_SPAWN_TIME = new float[(int)GameDifficulty.NUM_DIFFICULTY_MODES];
             BUBBLE_SPAWN_TIME[(int)GameDifficulty.DIFFICULTY_EASY] = 1.2f;
             BUBBLE_SPAWN_TIME[(int)GameDifficulty.DIFFICULTY_NORMAL] = .9f;
             BUBBLE_SPAWN_TIME[(int)GameDifficulty.DIFFICULTY_HARD] = .6f;
             // The same 0.02 for every difficulty.
-            LEVEL_UP_SPAWN_TIME_INCREASER = new float[(int)GameDifficulty.MAX_DIFFICULTY];
+            LEVEL_UP_SPAWN_TIME_INCREASER = new float[(int)GameDifficulty.NUM_DIFFICULTY_MODES];
             LEVEL_UP_SPAWN_TIME_INCREASER[(int)GameDifficulty.DIFFICULTY_EASY] = .02f;
             LEVEL_UP_SPAWN_TIME_INCREASER[(int)GameDifficulty.DIFFICULTY_NORMAL] = .02f;
             LEVEL_UP_SPAWN_TIME_INCREASER[(int)GameDifficulty.DIFFICULTY_HARD] = .02f;

@@ -489,9 +489,9 @@ namespace ProjectPuzzle
 
                 // Level target is the level number times 2000 summed across all players, so at
                 // level 3 the combined current-level score must reach 6000. The timer, pending
-                // level-up and classic-mode checks keep this from firing again while a level-up is
+                // level-up and Leveling-mode checks keep this from firing again while a level-up is
                 // already queued or when another mode governs progression.
-                if ((totalScore >= ((ulong)m_BubbleGraph[0].m_Level * 2000))  && !m_BubbleGraph[0].m_bUseLevelTimer && !m_BubbleGraph[0].m_bPushLevelUpScreen && GameVariables.GAME_MODE == GameModes.GAME_MODE_CLASSIC)
+                if ((totalScore >= ((ulong)m_BubbleGraph[0].m_Level * 2000))  && !m_BubbleGraph[0].m_bUseLevelTimer && !m_BubbleGraph[0].m_bPushLevelUpScreen && GameVariables.GAME_MODE == GameMode.GAMEMODE_SURVIVAL)
                 {
                     if (ScreenManager.GameVariables.m_nNumPlayers == 1)
                     {
@@ -605,7 +605,7 @@ namespace ProjectPuzzle
             // Additive blending with back-to-front sorting: layer depth 1.0 draws the backdrop
             // furthest back, then the glass at 0.999, the board at 0.99 and the screws at 0.8,
             // with the bubbles drawn by the graph on top.
-            spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.BackToFront, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.Additive);
 
             Vector2 zeorpos = new Vector2();
             zeorpos.X = 0;

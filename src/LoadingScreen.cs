@@ -162,7 +162,7 @@ namespace ProjectPuzzle
                 Vector2 textPosition = (viewportSize - textSize) / 2;
 
                 // Text fades in with the transition because its alpha follows TransitionAlpha.
-                Color color = new Color(255, 255, 255, TransitionAlpha);
+                Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
                 Rectangle fullScreen = new Rectangle(0, 0, viewport.Width, viewport.Height);
                 // The same transition value is used as the grey level, so the background fades

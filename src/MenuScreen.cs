@@ -126,7 +126,7 @@ namespace ProjectPuzzle
                 Rectangle fullscreen = new Rectangle(0, 0, ScreenManager.Game.GraphicsDevice.Viewport.Width, ScreenManager.Game.GraphicsDevice.Viewport.Height);
                 // The dim is capped at 128, so the backdrop is never more than about half covered.
                 byte fade = TransitionAlpha > 128 ? (byte)128 : TransitionAlpha;
-                Color color = new Color(255, 255, 255, fade);
+                Color color = new Color(255, 255, 255, (int)fade);
                 ScreenManager.SpriteBatch.Draw(ScreenManager.fadeTexture, fullscreen, color);
             }
             for (int i = 0; i < menuEntries.Count; ++i)
@@ -142,7 +142,7 @@ namespace ProjectPuzzle
             menuTitlePosition.Y = m_fTitlePosY;
             // Half the measured size as origin centres the title on its position.
             Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
-            Color titleColor = new Color(192, 192, 192, TransitionAlpha);
+            Color titleColor = new Color(192, 192, 192, (int)TransitionAlpha);
             float titleScale = 1.25f;
             menuTitlePosition.Y = menuTitlePosition.Y - transitionOffset * 100;
             spriteBatch.DrawString(font, menuTitle, menuTitlePosition, 

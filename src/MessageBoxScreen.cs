@@ -71,7 +71,7 @@ namespace ProjectPuzzle
             // The backdrop pads 32 px left and right and 16 px top and bottom: (408,294,464,132).
             Vector2 textPosition = (viewportSize - textSize) / 2;
             Rectangle backgroundRectangle = new Rectangle((int)textPosition.X - 32, (int)textPosition.Y - 16, (int)textSize.X + 64, (int)textSize.Y + 32);
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
             spriteBatch.Begin();
             spriteBatch.Draw(gradientTexture, backgroundRectangle, color);
             spriteBatch.DrawString(font, message, textPosition, color);

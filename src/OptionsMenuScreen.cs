@@ -109,11 +109,11 @@ namespace ProjectPuzzle
                 switch ((int)currentMode)
                 {
                     case (int)GameMode.GAMEMODE_SURVIVAL:
-                        ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Obtain scores to progress through levels", new Vector2(180, 700), Microsoft.Xna.Framework.Graphics.Color.Moccasin);
+                        ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Obtain scores to progress through levels", new Vector2(180, 700), Color.Moccasin);
                         break;
 
                     case (int)GameMode.GAMEMODE_ARCADE:
-                        ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Play for a high score until you lose", new Vector2(220, 700), Microsoft.Xna.Framework.Graphics.Color.Moccasin);
+                        ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Play for a high score until you lose", new Vector2(220, 700), Color.Moccasin);
                         break;
                 }
             }
