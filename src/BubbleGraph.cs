@@ -317,9 +317,6 @@ namespace ProjectPuzzle
                     {
                         m_nDiagnolScoreCounter = totalDiagnolCounter;
                     }
-                    // This assignment makes the max check above have no effect, so the last
-                    // diagonal found in a frame sets the multiplier used by CalculateScore.
-                    m_nDiagnolScoreCounter = totalDiagnolCounter;
                     this.AddInventoryObjective(b.m_BubbleColor, CalculateInventoryAddition(totalDiagnolCounter));
                     m_BubbleInventory.ChangeBubbleColorCount(b.m_BubbleColor, false, CalculateInventoryAddition(totalDiagnolCounter));
                     bBubbleDestroyed = true;
@@ -415,7 +412,6 @@ namespace ProjectPuzzle
                     {
                         m_nDiagnolScoreCounter = totalDiagnolCounter;
                     }
-                    m_nDiagnolScoreCounter = totalDiagnolCounter;
                     bBubbleDestroyed = true;
                     for (int i = b.m_nRow; i > b.m_nRow - diagnolCounter; i--)
                     {
@@ -870,10 +866,9 @@ namespace ProjectPuzzle
                     DetachNode(m_BubbleList[i]);
                     DeleteBubble(m_BubbleList[i]);
                     // Restarting the scan at 0 is needed because DeleteBubble removes the bubble
-                    // from m_BubbleList, which shifts every later index down by one. Index 0
-                    // itself is skipped after a restart, so a marked bubble at the head of the
-                    // list is only handled on a pass that reaches it before any other deletion.
-                    i = 0;
+                    // from m_BubbleList, which shifts every later index down by one. The loop's
+                    // i++ brings -1 back to index 0.
+                    i = -1;
                     continue;
                 }
             }
@@ -1950,7 +1945,7 @@ namespace ProjectPuzzle
         private int CalculateInventoryAddition(int comboCounter)
         {
             int addition = 0;
-            // Only runs of 3, 4, 5 and 7 refill the stock. Runs of 6 or 8 and more add 0.
+            // Runs of 3, 4, 5 and 6 refill 1, 3, 5 and 7; a run of 7 or more refills 9.
             if (comboCounter == 3)
             {
                 addition = 1;
@@ -1963,7 +1958,11 @@ namespace ProjectPuzzle
             {
                 addition = 5;
             }
-            else if (comboCounter == 7)
+            else if (comboCounter == 6)
+            {
+                addition = 7;
+            }
+            else if (comboCounter >= 7)
             {
                 addition = 9;
             }

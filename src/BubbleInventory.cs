@@ -214,12 +214,9 @@ namespace ProjectPuzzle
 
             for (int index = 0; index < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; index++)
             {
-                for (int index2 = 0; index2 < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; index2++)
+                if (returnColor == Bubble.BubbleColor.BUBBLE_COLOR_NONE || GetBubbleColorCount((Bubble.BubbleColor)index) <= GetBubbleColorCount(returnColor))
                 {
-                    if (GetBubbleColorCount((Bubble.BubbleColor)index) <= GetBubbleColorCount((Bubble.BubbleColor)index2))
-                    {
-                        returnColor = (Bubble.BubbleColor)index;
-                    }
+                    returnColor = (Bubble.BubbleColor)index;
                 }
             }
 
@@ -275,7 +272,7 @@ namespace ProjectPuzzle
                         if (index != (int) color)
                         {
                             m_BubbleColorBank[index]--;
-                            m_Battery[(int)color].m_nNetGain -= amount;
+                            m_Battery[index].m_nNetGain--;
                             if (m_BubbleColorBank[index] < 0)
                             {
                                 m_BubbleColorBank[index] = 0;
@@ -326,11 +323,12 @@ namespace ProjectPuzzle
                 state = BatteryState.BATTERY_EMPTY;
             }
 
-            // The frame changes only when the state differs from the stored one, and
-            // m_CurrentState itself is never updated here.
+            // The frame changes only when the state differs from the stored one, and the new
+            // state is stored with it.
             if (state != m_Battery[(int)color].m_CurrentState)
             {
                 m_Battery[(int)color].m_SpriteMap.m_nCurrentFrame = (int)state;
+                m_Battery[(int)color].m_CurrentState = state;
             }
         }
 

@@ -104,9 +104,11 @@ namespace ProjectPuzzle
                 }
                 else
                 {
-                    // Team play names slot 10 and folds slot 11's score into it before saving.
+                    // Team play names slot 10, folds slot 11's score into it and clears slot 11
+                    // before saving.
                     GameVariables.HIGH_SCORE_ENTRY_TEAM[10].Name = letter[0].ToString() + letter[1].ToString() + letter[2].ToString();
                     GameVariables.HIGH_SCORE_ENTRY_TEAM[10].Score += GameVariables.HIGH_SCORE_ENTRY_TEAM[11].Score;
+                    GameVariables.HIGH_SCORE_ENTRY_TEAM[11] = new TopTenEntry();
                     ScreenManager.GetGame.SaveGame();
                 }
                 // The game restarts after the name is saved and this popup closes.
