@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 using Xunit;
@@ -78,8 +80,8 @@ namespace ProjectPuzzle.Tests
             GameVariables.MUSIC_ON = true;
             GameVariables.SOUND_ON = true;
             GameVariables.JUST_PAUSED = 0;
-            GameVariables.gameMusic.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
-            GameVariables.menuMusic.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
+            GameVariables.gameMusic.Stop(AudioStopOptions.Immediate);
+            GameVariables.menuMusic.Stop(AudioStopOptions.Immediate);
             GameVariables.menuMusic = GameVariables.soundBank.GetCue("snd_MenuMusic");
             GameVariables.menuMusic.Play();
             Frames(1);
@@ -117,6 +119,20 @@ namespace ProjectPuzzle.Tests
             InputState input = new InputState();
             input.CurrentKeyboardStates[0] = new KeyboardState(keys);
             screen.HandleInput(input);
+        }
+
+        /// <summary>
+        /// The name of the cue played last.
+        /// </summary>
+        public static string LastCue()
+        {
+            IList cues = (IList)typeof(AudioEngine).GetField("ActiveCues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameVariables.audioEngine);
+            return ((Cue)cues[cues.Count - 1]).Name;
+        }
+
+        internal static int Selected(MenuScreen menu)
+        {
+            return (int)typeof(MenuScreen).GetField("selectedEntry", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
         }
 
         public void Dispose()
