@@ -36,6 +36,24 @@ namespace ProjectPuzzle.Tests
             return graph;
         }
 
+        /// <summary>
+        /// Frames of a screen that has the focus, as the ScreenManager runs them, at 60 a second
+        /// of game time, until the condition holds or the frames run out.
+        /// </summary>
+        public static void Run(GameScreen screen, int frames, Func<bool> until)
+        {
+            for (int i = 0; i < frames && !until(); i++)
+                screen.Update(Step(1.0 / 60), false, false);
+        }
+
+        /// <summary>
+        /// Fixes the chance a board spawns with: its own Random, seeded.
+        /// </summary>
+        public static void Seed(BubbleGraph graph, int seed)
+        {
+            typeof(BubbleGraph).GetField("m_Random", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(graph, new Random(seed));
+        }
+
         public static GameTime Step(double seconds)
         {
             return new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(seconds));

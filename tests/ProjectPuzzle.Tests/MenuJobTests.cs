@@ -85,27 +85,30 @@ namespace ProjectPuzzle.Tests
         [Fact]
         public void HighScoresShowTheSavedSoloAndTeamTablesAndGoBack()
         {
+            TopTenList solo = new TopTenList();
+            solo.Name0 = "SOL";
+            solo.Score0 = 3000;
+            new SaveGameStorage().Save(solo, new StorageDevice(), true);
             TopTenList team = new TopTenList();
             team.Name0 = "TMS";
             team.Score0 = 5000;
             new SaveGameStorage().Save(team, new StorageDevice(), false);
-            GameVariables.HIGH_SCORE_ENTRY_TEAM[0] = new TopTenEntry();
 
             Choose(4);
             m_Harness.Frames(2);
-            Assert.Equal(GameHarness.SavedName, GameVariables.HIGH_SCORE_ENTRY[0].Name);
+            Assert.Equal("SOL", GameVariables.HIGH_SCORE_ENTRY[0].Name);
             Assert.Equal("TMS", GameVariables.HIGH_SCORE_ENTRY_TEAM[0].Name);
 
-            HighScoresScreen solo = m_Harness.Top<HighScoresScreen>();
-            GameHarness.Press(solo, Keys.Enter);
+            HighScoresScreen soloScreen = m_Harness.Top<HighScoresScreen>();
+            GameHarness.Press(soloScreen, Keys.Enter);
             HighScoresScreen teamScreen = m_Harness.Top<HighScoresScreen>();
-            Assert.NotSame(solo, teamScreen);
+            Assert.NotSame(soloScreen, teamScreen);
             Assert.False((bool)Board.Field(teamScreen, "m_bSoloScores"));
             GameHarness.Press(teamScreen, Keys.Enter);
-            Assert.Same(solo, m_Harness.Screens.Last());
+            Assert.Same(soloScreen, m_Harness.Screens.Last());
 
-            GameHarness.Press(solo, Keys.Down);
-            GameHarness.Press(solo, Keys.Enter);
+            GameHarness.Press(soloScreen, Keys.Down);
+            GameHarness.Press(soloScreen, Keys.Enter);
             m_Harness.Seconds(0.6);
             Assert.Equal(new[] { typeof(BackgroundScreen), typeof(MainMenuScreen) }, ScreenTypes());
         }
