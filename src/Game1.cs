@@ -154,11 +154,13 @@ namespace ProjectPuzzle
 
         public void GameSave(TopTenList sg, bool bSoloScores)
         {
+            // The call keeps its own request, so the Update that Tick runs does not take it.
+            bool bSaveRequested = false;
             // If the Guide is already showing, no selector is started, and the wait below uses the
             // earlier result.
             if ((Guide.IsVisible == false) && (GameSaveRequested == false))
             {
-                GameSaveRequested = true;
+                bSaveRequested = true;
                 result = Guide.BeginShowStorageDeviceSelector(PlayerIndex.One, null, null);
             }
 
@@ -169,11 +171,12 @@ namespace ProjectPuzzle
                 Tick();
             }
 
-            if ((GameSaveRequested == true) && result.IsCompleted)
+            if ((bSaveRequested == true || GameSaveRequested == true) && result.IsCompleted)
             {
 
                 StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
-                if (device.IsConnected)
+                // A cancelled selector gives no device.
+                if (device != null && device.IsConnected)
                 {
                     m_Storage.Save(sg, device, bSoloScores);
                 }
@@ -187,9 +190,10 @@ namespace ProjectPuzzle
             // Returned empty when no connected device was chosen.
             TopTenList retVal = new TopTenList();
 
+            bool bLoadRequested = false;
             if ((Guide.IsVisible == false) && (GameLoadRequested == false))
             {
-                GameLoadRequested = true;
+                bLoadRequested = true;
                 result = Guide.BeginShowStorageDeviceSelector(PlayerIndex.One, null, null);
             }
 
@@ -198,11 +202,11 @@ namespace ProjectPuzzle
                 Tick();
             }
 
-            if ((GameLoadRequested == true) && result.IsCompleted)
+            if ((bLoadRequested == true || GameLoadRequested == true) && result.IsCompleted)
             {
 
                 StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
-                if (device.IsConnected)
+                if (device != null && device.IsConnected)
                 {
                     retVal = m_Storage.Load(device, bSoloScores);
                 }
