@@ -44,7 +44,10 @@ namespace ProjectPuzzle.Tests
             BubbleGraph graph = Board.Graph(screen, 0);
             Board.Seed(graph, 13);
 
-            Board.Run(screen, 200, () => false);
+            // Nothing spawns before the countdown ends; how far it ran during the loading screen
+            // depends on the machine's frame times.
+            Board.Run(screen, 300, () => !(bool)Board.Field(graph, "m_bGameJustStarted"));
+            Assert.False((bool)Board.Field(graph, "m_bGameJustStarted"));
             Assert.Empty(Board.Bubbles(graph));
 
             // One barrel a spawn, columns left to right; the seventh lands on the first.
