@@ -602,10 +602,10 @@ namespace ProjectPuzzle
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
-            // Additive blending with back-to-front sorting: layer depth 1.0 draws the backdrop
+            // Alpha blending with back-to-front sorting: layer depth 1.0 draws the backdrop
             // furthest back, then the glass at 0.999, the board at 0.99 and the screws at 0.8,
-            // with the bubbles drawn by the graph on top.
-            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.Additive);
+            // with the bubbles drawn by the graph on top, each layer covering the one behind.
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
 
             Vector2 zeorpos = new Vector2();
             zeorpos.X = 0;

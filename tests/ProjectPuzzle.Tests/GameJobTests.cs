@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 using Xunit;
@@ -56,6 +58,21 @@ namespace ProjectPuzzle.Tests
             Assert.Equal(new[] { 11, 11, 11, 11, 11, 11, 10 }, landed.Select(b => b.m_nRow));
             Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 0 }, landed.Select(b => b.m_nCol));
             Assert.Equal(GameplayScreen.EmotionalGameState.EMOTIONAL_CALM, screen.m_CurrentEmotionalState);
+
+            // Each layer covers the one behind it: the calm backdrop shows its own colour, not
+            // the clear colour added to it.
+            GraphicsDevice device = m_Harness.Manager.GraphicsDevice;
+            Color[] shown = new Color[1];
+            Color[] backdrop = new Color[1];
+            using (RenderTarget2D target = new RenderTarget2D(device, 1024, 768))
+            {
+                device.SetRenderTarget(target);
+                screen.Draw(Board.Step(1.0 / 60));
+                device.SetRenderTarget(null);
+                target.GetData(0, new Rectangle(1000, 300, 1, 1), shown, 0, 1);
+            }
+            ((Texture2D[])Board.Field(screen, "backgroundTexture"))[0].GetData(0, new Rectangle(1000, 300, 1, 1), backdrop, 0, 1);
+            Assert.Equal(backdrop[0], shown[0]);
 
             Bubble.BubbleColor color = landed[0].m_BubbleColor;
             int struck = landed.Count(b => b.m_nRow == 11 && b.m_BubbleColor == color);
