@@ -114,9 +114,11 @@ namespace ProjectPuzzle
                     if (i < 0 || currentLineRemoveIndex < 0)
                     {
                         // Reached when the overflowing line has no space, such as one word wider
-                        // than the bounds. That line is emitted whole below and the rest of _Text
-                        // is not added.
-                        break;
+                        // than the bounds. The line is cut before the overflowing character (one
+                        // character stays at least), and the next line starts with it.
+                        currentLineRemoveIndex = Math.Max(whiteSpaceCount - 1, 1);
+                        i += currentLineRemoveIndex;
+                        whiteSpaceCount -= currentLineRemoveIndex + 1;
                     }
 
                     // Delete from our current string

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 using Xunit;
@@ -136,6 +137,13 @@ namespace ProjectPuzzle.Tests
             m_Harness.Seconds(0.6);
 
             Assert.Equal(new[] { typeof(BackgroundScreen), typeof(MainMenuScreen) }, ScreenTypes());
+
+            // A word wider than the bounds is cut where it overflows, and the text after it stays.
+            SpriteFont font = m_Harness.Manager.InstructionsFont;
+            string wrapped = new Wrapper().BuildWrapper("Radioactive barrels fall", font, new Rectangle(0, 0, 60, 100));
+            string[] lines = wrapped.Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal("Radioactivebarrelsfall", string.Concat(lines).Replace(" ", ""));
+            Assert.All(lines, line => Assert.True(font.MeasureString(line).X < 60));
         }
 
         [Fact]
