@@ -367,12 +367,11 @@ namespace ProjectPuzzle
             //this takes care of the diagnol going the other way
             diagnolCol = b.m_nCol + 1;
             diagnolRow = b.m_nRow - 1;
+            // counter keeps the first diagonal's length before the counters restart.
+            counter = totalDiagnolCounter;
             oppositeDiagnolCounter = 1;
             diagnolCounter = 1;
             totalDiagnolCounter = diagnolCounter + oppositeDiagnolCounter - 1;
-            // counter holds 1 here, so the value passed to AddComboObjective is 1 plus the
-            // anti-diagonal length only. The first diagonal's length is not included in it.
-            counter = totalDiagnolCounter;
 
             while (diagnolCol < m_nNumCols && diagnolRow >= 0 &&
                 IsNodeNull(m_BubbleArray[diagnolRow, diagnolCol]) == false &&
@@ -455,11 +454,14 @@ namespace ProjectPuzzle
                 }
             }
 
-            // Only the second diagonal's total is added here. The first diagonal's total was
-            // overwritten at this point.
-            counter += totalDiagnolCounter;
+            // The longer of the two diagonals through b is the line the objective counts.
+            counter = Math.Max(counter, totalDiagnolCounter);
 
-            AddComboObjective(counter);
+            // The highlight pass runs every frame, so only a destroying pass counts.
+            if (bDestoryBubbles == true)
+            {
+                AddComboObjective(counter);
+            }
 
             return bBubbleDestroyed;
         }
@@ -541,7 +543,11 @@ namespace ProjectPuzzle
                 }
             }
 
-            AddComboObjective(comboObjectiveStreak);
+            // The highlight pass runs every frame, so only a destroying pass counts.
+            if (bDestoryBubbles == true)
+            {
+                AddComboObjective(comboObjectiveStreak);
+            }
 
             return bBubbleDestroyed;
         }
@@ -1779,8 +1785,7 @@ namespace ProjectPuzzle
             }
 
             int levelAdditive = 0;
-            // From level 25 the required line length is 4, and above level 50 it is 5. Exactly
-            // level 50 falls through to 0 and needs 3.
+            // From level 25 the required line length is 4, and from level 50 it is 5.
             if (m_Level < 25)
             {
                 levelAdditive = 0;
@@ -1789,7 +1794,7 @@ namespace ProjectPuzzle
             {
                 levelAdditive = 1;
             }
-            else if (m_Level > 50)
+            else
             {
                 levelAdditive = 2;
             }
