@@ -377,8 +377,9 @@ namespace ProjectPuzzle
                 if (m_BatteryChargeList[index].m_fAlpha <= 0f)
                 {
                     // Removing by value inside the forward loop shifts the next marker into this
-                    // slot, so that marker is skipped for one frame.
+                    // slot, so the index steps back to visit it this frame.
                     m_BatteryChargeList.Remove(bc);
+                    index--;
                 }
             }
         }

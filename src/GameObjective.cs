@@ -34,13 +34,14 @@ namespace ProjectPuzzle
         public GameObjective(BubbleGraph _BubbleGraph)
         {
             m_nCurrentObjective = GameObjectives.NO_OBJECTIVE;
-            m_CurrentObjectText = "No Objective";
             m_Random = new System.Random();
 
             m_BubbleGraph = _BubbleGraph;
 
             m_nAllMissionsCompletedCount = 0;
             Reset();
+            // Set after Reset, which clears the text.
+            m_CurrentObjectText = "No Objective";
         }
 
         /*

@@ -92,6 +92,8 @@ namespace ProjectPuzzle
             {
                 m_bIncease = false;
                 OnSelectEntry(selectedEntry);
+                // Back to forward, so a later plain select steps forward.
+                m_bIncease = true;
             }
         }
 

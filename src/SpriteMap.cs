@@ -33,8 +33,8 @@ namespace ProjectPuzzle
 
 
         /// <summary>
-        /// numAnims must be set before SetTexture, which sizes the animation array from it; every
-        /// animation starts as a single still frame at cell 0.
+        /// SetTexture sizes the animation array from numAnims; every animation starts as a single
+        /// still frame at cell 0.
         /// </summary>
         public SpriteMap(Texture2D texture, int rows, int cols, int numAnims)
         {
@@ -99,6 +99,7 @@ namespace ProjectPuzzle
             m_Tex = texture;
             m_nNumRows = rows;
             m_nNumCols = cols;
+            m_nNumAnimations = numAnims;
             m_nCurrentFrame = 0;
 
             // Integer division, so a 600 pixel wide texture with 6 columns gives 100 pixel cells
@@ -145,11 +146,11 @@ namespace ProjectPuzzle
 
 
         /// <summary>
-        /// index is not used; the current frame is always returned.
+        /// The cell at index, counted row by row from the top left.
         /// </summary>
         public SpriteItem GetSingleFrame(int index)
         {
-            return m_SingleFrame[m_nCurrentFrame];
+            return m_SingleFrame[index];
         }
 
 
