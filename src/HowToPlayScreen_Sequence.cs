@@ -231,6 +231,14 @@ namespace ProjectPuzzle
 
         }
 
+        /// <summary>
+        /// Unloads this page's screenshots when the page is removed.
+        /// </summary>
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
+
 
         /// <summary>
         /// Updates the screen.

@@ -69,6 +69,11 @@ namespace ProjectPuzzle
             backgroundTexture = content.Load<Texture2D>("MainMenuBackground");
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
+
         /// <summary>
         /// Activates the loading screen.
         /// </summary>

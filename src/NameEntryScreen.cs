@@ -80,6 +80,11 @@ namespace ProjectPuzzle
             }
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
+
         public override void HandleInput(InputState input)
         {
             // Once the press timer runs out the current letter's arrows return to their unpressed
