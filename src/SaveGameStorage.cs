@@ -93,13 +93,18 @@ namespace ProjectPuzzle
             
             // Read the data from the file.
             XmlSerializer serializer = new XmlSerializer(typeof(TopTenList));
-            sg = (TopTenList)serializer.Deserialize(stream);
+            try
+            {
+                sg = (TopTenList)serializer.Deserialize(stream);
+            }
+            finally
+            {
+                // Close the file, also when it cannot be read.
+                stream.Close();
 
-            // Close the file.
-            stream.Close();
-
-            // Dispose the container, to commit changes.
-            container.Dispose();
+                // Dispose the container, to commit changes.
+                container.Dispose();
+            }
 
             return sg;
         }
@@ -112,37 +117,54 @@ namespace ProjectPuzzle
             // Open a storage container.
             StorageContainer container = device.OpenContainer("Manic Meltdown");
 
-            // Get the path of the save game.
-            string scoresPath = Path.Combine(container.Path, "HighScores.xml");
-            // Check to see whether the save exists.
-            if (File.Exists(scoresPath))
+            try
             {
-                // Open the file.
-                FileStream stream = File.Open(scoresPath, FileMode.OpenOrCreate, FileAccess.Read);
-                // Read the data from the file.
-                XmlSerializer serializer = new XmlSerializer(typeof(TopTenList));
-                GameVariables.HIGH_SCORE_LIST = (TopTenList)serializer.Deserialize(stream);
-                // Close the file.
-                stream.Close(); 
-            }
+                // Get the path of the save game.
+                string scoresPath = Path.Combine(container.Path, "HighScores.xml");
+                // Check to see whether the save exists.
+                if (File.Exists(scoresPath))
+                {
+                    // Open the file.
+                    FileStream stream = File.Open(scoresPath, FileMode.OpenOrCreate, FileAccess.Read);
+                    // Read the data from the file.
+                    XmlSerializer serializer = new XmlSerializer(typeof(TopTenList));
+                    try
+                    {
+                        GameVariables.HIGH_SCORE_LIST = (TopTenList)serializer.Deserialize(stream);
+                    }
+                    finally
+                    {
+                        // Close the file, also when it cannot be read.
+                        stream.Close();
+                    }
+                }
 
-            // The same variable is reused for the team file; the solo stream is closed by this
-            // point.
-            scoresPath = Path.Combine(container.Path, "HighScoresTeam.xml");
-            // Check to see whether the save exists.
-            if (File.Exists(scoresPath))
+                // The same variable is reused for the team file; the solo stream is closed by this
+                // point.
+                scoresPath = Path.Combine(container.Path, "HighScoresTeam.xml");
+                // Check to see whether the save exists.
+                if (File.Exists(scoresPath))
+                {
+                    // Open the file.
+                    FileStream stream = File.Open(scoresPath, FileMode.OpenOrCreate, FileAccess.Read);
+                    // Read the data from the file.
+                    XmlSerializer serializer = new XmlSerializer(typeof(TopTenList));
+                    try
+                    {
+                        GameVariables.HIGH_SCORE_LIST_TEAM = (TopTenList)serializer.Deserialize(stream);
+                    }
+                    finally
+                    {
+                        // Close the file, also when it cannot be read.
+                        stream.Close();
+                    }
+                }
+            }
+            finally
             {
-                // Open the file.
-                FileStream stream = File.Open(scoresPath, FileMode.OpenOrCreate, FileAccess.Read);
-                // Read the data from the file.
-                XmlSerializer serializer = new XmlSerializer(typeof(TopTenList));
-                GameVariables.HIGH_SCORE_LIST_TEAM = (TopTenList)serializer.Deserialize(stream);
-                // Close the file.
-                stream.Close();
+                // Dispose the container, to commit changes.
+                container.Dispose();
             }
-
-            // Dispose the container, to commit changes.
-            container.Dispose();
         }
     }
 }
