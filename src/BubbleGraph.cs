@@ -1624,7 +1624,7 @@ namespace ProjectPuzzle
 
             m_nColorBeingDestroyed = 0;
             m_GameplayScreen.m_CurrentEmotionalState = GameplayScreen.EmotionalGameState.EMOTIONAL_CALM;
-            m_GameplayScreen.m_Melvin.SetCurrentState(Melvin.BrataLiotates.MELVIN_IDLE);
+            m_GameplayScreen.m_Melvin.SetCurrentState(Melvin.MelvinStates.MELVIN_IDLE);
 
             m_CurrentLevelStats.m_CurrentLevelScore = 0;
             m_CurrentLevelStats.m_nBonusEnergyPoints = 0;
@@ -1758,22 +1758,22 @@ namespace ProjectPuzzle
             if (addToScore >= 500 && addToScore < 1500)
             {
                 m_GameplayScreen.m_Melvin.DisplayWordBubble(Melvin.WordBubbleStates.WORD_WAYCOOL, 2);
-                m_GameplayScreen.m_Melvin.SetCurrentState(Melvin.BrataLiotates.MEVLIN_HAPPY);
+                m_GameplayScreen.m_Melvin.SetCurrentState(Melvin.MelvinStates.MEVLIN_HAPPY);
             }
             else if (addToScore >= 1500 && addToScore < 2500)
             {
                 m_GameplayScreen.m_Melvin.DisplayWordBubble(Melvin.WordBubbleStates.WORD_GREAT, 2);
-                m_GameplayScreen.m_Melvin.SetCurrentState(Melvin.BrataLiotates.MEVLIN_HAPPY);
+                m_GameplayScreen.m_Melvin.SetCurrentState(Melvin.MelvinStates.MEVLIN_HAPPY);
             }
             else if (addToScore >= 2500 && addToScore < 5000)
             {
                 m_GameplayScreen.m_Melvin.DisplayWordBubble(Melvin.WordBubbleStates.WORD_AWESOME, 2);
-                m_GameplayScreen.m_Melvin.SetCurrentState(Melvin.BrataLiotates.MEVLIN_HAPPY);
+                m_GameplayScreen.m_Melvin.SetCurrentState(Melvin.MelvinStates.MEVLIN_HAPPY);
             }
             else if (addToScore >= 5000)
             {
                 m_GameplayScreen.m_Melvin.DisplayWordBubble(Melvin.WordBubbleStates.WORD_EXCELLENT, 2);
-                m_GameplayScreen.m_Melvin.SetCurrentState(Melvin.BrataLiotates.MEVLIN_HAPPY);
+                m_GameplayScreen.m_Melvin.SetCurrentState(Melvin.MelvinStates.MEVLIN_HAPPY);
             }
         }
 

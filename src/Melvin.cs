@@ -16,7 +16,7 @@ namespace ProjectPuzzle
     {
         const float m_fTimeBetweenFrames = 0.25f;
 
-        public enum BrataLiotates
+        public enum MelvinStates
         {
             MELVIN_IDLE,
             MEVLIN_HAPPY,
@@ -38,7 +38,7 @@ namespace ProjectPuzzle
             NUM_WORD_BUBBLE_STATES
         };
 
-        private BrataLiotates m_CurrentState;
+        private MelvinStates m_CurrentState;
         private GameplayScreen m_Screen;
 
 
@@ -57,11 +57,11 @@ namespace ProjectPuzzle
             //create anim set based on the texture passed in
             this.m_AnimationSet = new SpriteMap(melvinTex, 1, 6, 4);
             //set anims
-            this.m_AnimationSet.SetAnimation((int)BrataLiotates.MELVIN_IDLE, 0, 1, false, m_fTimeBetweenFrames);
+            this.m_AnimationSet.SetAnimation((int)MelvinStates.MELVIN_IDLE, 0, 1, false, m_fTimeBetweenFrames);
             // Happy plays cells 0 and 1 once, then goes back to idle (animation 0).
-            this.m_AnimationSet.SetAnimation((int)BrataLiotates.MEVLIN_HAPPY, 0, 2, false, 0.75f,0);
-            this.m_AnimationSet.SetAnimation((int)BrataLiotates.MELVIN_SHOCKED, 2, 2, true, 0.75f);
-            this.m_AnimationSet.SetAnimation((int)BrataLiotates.MELVIN_GREEN, 4, 2, true, 0.75f);
+            this.m_AnimationSet.SetAnimation((int)MelvinStates.MEVLIN_HAPPY, 0, 2, false, 0.75f,0);
+            this.m_AnimationSet.SetAnimation((int)MelvinStates.MELVIN_SHOCKED, 2, 2, true, 0.75f);
+            this.m_AnimationSet.SetAnimation((int)MelvinStates.MELVIN_GREEN, 4, 2, true, 0.75f);
 
             this.m_AnimationSet.m_bAnimating = true;
 
@@ -93,7 +93,7 @@ namespace ProjectPuzzle
         /// Restarts the animation only on a real change, so calling it every frame does not keep
         /// rewinding to the first frame.
         /// </summary>
-        public void SetCurrentState(BrataLiotates state)
+        public void SetCurrentState(MelvinStates state)
         {
             if (state != m_CurrentState)
             {
@@ -101,7 +101,7 @@ namespace ProjectPuzzle
                 m_AnimationSet.PlayAnim((int)state);
             }
         }
-        public BrataLiotates GetCurrentState()
+        public MelvinStates GetCurrentState()
         {
             return m_CurrentState;
         }
@@ -122,20 +122,20 @@ namespace ProjectPuzzle
             //set current state from emotional state
             if (m_Screen.m_CurrentEmotionalState == GameplayScreen.EmotionalGameState.EMOTIONAL_PANIC)
             {
-                SetCurrentState(BrataLiotates.MELVIN_GREEN);
+                SetCurrentState(MelvinStates.MELVIN_GREEN);
             }
             else if (m_Screen.m_CurrentEmotionalState == GameplayScreen.EmotionalGameState.EMOTIONAL_TENSE)
             {
-                SetCurrentState(BrataLiotates.MELVIN_SHOCKED);
+                SetCurrentState(MelvinStates.MELVIN_SHOCKED);
             }
-            else if (GetCurrentState() == BrataLiotates.MELVIN_GREEN || GetCurrentState() == BrataLiotates.MELVIN_SHOCKED)
+            else if (GetCurrentState() == MelvinStates.MELVIN_GREEN || GetCurrentState() == MelvinStates.MELVIN_SHOCKED)
             {
-                SetCurrentState(BrataLiotates.MELVIN_IDLE);
+                SetCurrentState(MelvinStates.MELVIN_IDLE);
             }
 
 
             // Picks up the change once happy has run into idle through its transition.
-            this.m_CurrentState = (BrataLiotates)this.m_AnimationSet.m_nCurrentAnimation;
+            this.m_CurrentState = (MelvinStates)this.m_AnimationSet.m_nCurrentAnimation;
             this.m_AnimationSet.Update(gameTime);
 
             m_wordBubblePos.X = m_Pos.X + 7;
