@@ -102,26 +102,26 @@ namespace ProjectPuzzle
             Color textColor = new Color(Color.Moccasin.R, Color.Moccasin.G, Color.Moccasin.B, TransitionAlpha);
 
             // Example: level 3 requires 6000 points.
-            ulong requiredPoints = m_nCurrentLevel * 2000;
+            ulong requiredPoints = m_nCurrentLevel * GameVariables.LEVEL_SCORE_MODIFIER;
 
-            string levelup_0 = Convert.ToString(requiredPoints);
-            string levelup_1 = Convert.ToString(m_Player1Stats.m_nBonusEnergyPoints);
-            string levelup_2 = Convert.ToString(m_Player2Stats.m_nBonusEnergyPoints);
-            string levelup_3 = Convert.ToString(m_Player1Stats.m_CurrentLevelScore);
-            string levelup_4 = Convert.ToString(m_Player2Stats.m_CurrentLevelScore);
+            string requiredPointsText = Convert.ToString(requiredPoints);
+            string player1BonusText = Convert.ToString(m_Player1Stats.m_nBonusEnergyPoints);
+            string player2BonusText = Convert.ToString(m_Player2Stats.m_nBonusEnergyPoints);
+            string player1ScoreText = Convert.ToString(m_Player1Stats.m_CurrentLevelScore);
+            string player2ScoreText = Convert.ToString(m_Player2Stats.m_CurrentLevelScore);
 
-            string levelup_5 = Convert.ToString(m_nPlayer1Contribution) + "%";
-            string levelup_6 = Convert.ToString(m_nPlayer2Contribution) + "%";
+            string player1ContributionText = Convert.ToString(m_nPlayer1Contribution) + "%";
+            string player2ContributionText = Convert.ToString(m_nPlayer2Contribution) + "%";
 
             // A separate Begin/End pair, opened after base.Draw has finished its own drawing.
             this.ScreenManager.SpriteBatch.Begin();
             this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, "Points Required To Complete", startingTextPos, textColor);
-            this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, levelup_0, startingNumberPos, textColor);
+            this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, requiredPointsText, startingNumberPos, textColor);
             startingTextPos.Y += TEXT_SPACING;
             startingNumberPos.Y += TEXT_SPACING;
 
             this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, "Player 1 Bonus Enery Points", startingTextPos, textColor);
-            this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, levelup_1, startingNumberPos, textColor);
+            this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, player1BonusText, startingNumberPos, textColor);
             startingTextPos.Y += TEXT_SPACING;
             startingNumberPos.Y += TEXT_SPACING;
 
@@ -130,20 +130,20 @@ namespace ProjectPuzzle
             if(m_bTeamGame)
             {
             this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, "Player 2 Bonus Enery Points", startingTextPos, textColor);
-            this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, levelup_2, startingNumberPos, textColor);
+            this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, player2BonusText, startingNumberPos, textColor);
             startingTextPos.Y += TEXT_SPACING;
             startingNumberPos.Y += TEXT_SPACING;
             }
 
             this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, "Player 1 Score", startingTextPos, textColor);
-            this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, levelup_3, startingNumberPos, textColor);
+            this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, player1ScoreText, startingNumberPos, textColor);
             startingTextPos.Y += TEXT_SPACING;
             startingNumberPos.Y += TEXT_SPACING;
 
             if (m_bTeamGame)
             {
                 this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, "Player 2 Score", startingTextPos, textColor);
-                this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, levelup_4, startingNumberPos, textColor);
+                this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, player2ScoreText, startingNumberPos, textColor);
                 startingTextPos.Y += TEXT_SPACING;
                 startingNumberPos.Y += TEXT_SPACING;
             }
@@ -152,12 +152,12 @@ namespace ProjectPuzzle
             if (m_bTeamGame)
             {
                 this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, "Player 1 Contribution", startingTextPos, textColor);
-                this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, levelup_5, startingNumberPos, textColor);
+                this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, player1ContributionText, startingNumberPos, textColor);
                 startingTextPos.Y += TEXT_SPACING;
                 startingNumberPos.Y += TEXT_SPACING;
 
                 this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, "Player 2 Contribution", startingTextPos, textColor);
-                this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, levelup_6, startingNumberPos, textColor);
+                this.ScreenManager.SpriteBatch.DrawString(this.ScreenManager.Font, player2ContributionText, startingNumberPos, textColor);
                 startingTextPos.Y += TEXT_SPACING;
                 startingNumberPos.Y += TEXT_SPACING;
             }
