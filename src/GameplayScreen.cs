@@ -491,7 +491,7 @@ namespace ProjectPuzzle
                 // level 3 the combined current-level score must reach 6000. The timer, pending
                 // level-up and Leveling-mode checks keep this from firing again while a level-up is
                 // already queued or when another mode governs progression.
-                if ((totalScore >= ((ulong)m_BubbleGraph[0].m_Level * 2000))  && !m_BubbleGraph[0].m_bUseLevelTimer && !m_BubbleGraph[0].m_bPushLevelUpScreen && GameVariables.GAME_MODE == GameMode.GAMEMODE_SURVIVAL)
+                if ((totalScore >= (m_BubbleGraph[0].m_Level * GameVariables.LEVEL_SCORE_MODIFIER))  && !m_BubbleGraph[0].m_bUseLevelTimer && !m_BubbleGraph[0].m_bPushLevelUpScreen && GameVariables.GAME_MODE == GameMode.GAMEMODE_SURVIVAL)
                 {
                     if (ScreenManager.GameVariables.m_nNumPlayers == 1)
                     {
