@@ -104,9 +104,9 @@ namespace ProjectPuzzle
             // starts the first objective.
             m_nCurrentObjective++;
 
-            // Wrapping at 9 means objective values 1 through 8 form one cycle; the value 9 and
-            // above is never kept, and the cycle count then grows every requirement below.
-            if ((int)m_nCurrentObjective >= 9)
+            // Past the last objective the cycle starts again at the first, and the cycle count
+            // then grows every requirement below.
+            if (m_nCurrentObjective >= GameObjectives.MAX_GAME_OBJECTIVES)
             {
                 m_nCurrentObjective = GameObjectives.FIRST_OBJECTIVE;
                 m_nAllMissionsCompletedCount++;
@@ -120,42 +120,42 @@ namespace ProjectPuzzle
                     m_BubbleGraph.m_ObjectiveBubbleColor = (Bubble.BubbleColor)m_Random.Next(4);
                     // Requirement grows by 10 per full cycle, for example 20, then 30 after one
                     // cycle and 40 after two.
-                    m_nObjectiveRequirement = 20 + (m_nAllMissionsCompletedCount * 10);
+                    m_nObjectiveRequirement = GameVariables.NUM_SINGLE_COLOR_BUBBLES_TO_DESTORY + (m_nAllMissionsCompletedCount * 10);
                     m_CurrentObjectText = "Objective: Eliminate" + m_nObjectiveRequirement.ToString() + m_BubbleGraph.m_BubbleTex[(int)(m_BubbleGraph.m_ObjectiveBubbleColor)].Name + "bubbles";
                     break;
 
                 case GameObjectives.DESTROY_ANY_COLOR_X_TIMES:  // Destroy X number of any color
                     m_BubbleGraph.m_ObjectiveBubbleColor = Bubble.BubbleColor.BUBBLE_COLOR_NONE;
                     // For example 60 on the first cycle, then 85 and 110.
-                    m_nObjectiveRequirement = 60 + (m_nAllMissionsCompletedCount * 25);
+                    m_nObjectiveRequirement = GameVariables.NUM_ANY_COLOR_BUBBLES_TO_DESTROY + (m_nAllMissionsCompletedCount * 25);
                     m_CurrentObjectText = "Objective: Eliminate" + m_nObjectiveRequirement.ToString() + "bubbles of any color";
                     break;
 
                 case GameObjectives.DESTORY_BOTTOM_ROW_X_TIMES:  // Destory X number of bottom row combos
                     // The three combo objectives share this rule: 4, then 6, then 8 combos.
-                    m_nObjectiveRequirement = 4 + (m_nAllMissionsCompletedCount * 2);
+                    m_nObjectiveRequirement = GameVariables.NUM_BOTTOM_ROW_COMBOS + (m_nAllMissionsCompletedCount * 2);
                     m_CurrentObjectText = "Objective: Get " + m_nObjectiveRequirement.ToString() + "bottom row combos";
                     break;
 
                 case GameObjectives.DESTROY_COMBO_COLUMN_WITH_X_BALLS:  // Destroy X number of combos that are a column.
-                    m_nObjectiveRequirement = 4 + (m_nAllMissionsCompletedCount *2);
+                    m_nObjectiveRequirement = GameVariables.NUM_COLUMN_COMBOS + (m_nAllMissionsCompletedCount *2);
                     m_CurrentObjectText = "Objective: Get " + m_nObjectiveRequirement.ToString() + "column combos";
                     break;
 
                 case GameObjectives.DESTROY_COMBO_DIAGNOL_WITH_X_BALLS: // Destroy X number of combos that are a diagnol
-                    m_nObjectiveRequirement = 4 + (m_nAllMissionsCompletedCount *2);
+                    m_nObjectiveRequirement = GameVariables.NUM_DIAGNOL_COMBOS + (m_nAllMissionsCompletedCount *2);
                     m_CurrentObjectText = "Objective: Get " + m_nObjectiveRequirement.ToString() + "diagnol combos";
                     break;
 
                 case GameObjectives.SURVIVE_FOR_X_SECONDS:      // Survive for X number of seconds
                     // Time is kept in seconds: 60, then 90 after one cycle; the requirement field
                     // stays 0 from Reset.
-                    m_fSurvivalTimeTotal = 60.0f + ((float)m_nAllMissionsCompletedCount * 30.0f);
+                    m_fSurvivalTimeTotal = GameVariables.TIME_TO_SURVIVE + (m_nAllMissionsCompletedCount * 30.0f);
                     m_CurrentObjectText = "Objective: Survive for " + m_fSurvivalTimeTotal.ToString() + "seconds";
                     break;
 
                 case GameObjectives.ACCUMULATE_X_NUMBER_ANY_COLOR_INVENTORY: // Acumulate X number of bubbles of any color
-                    m_nObjectiveRequirement = 20 + (m_nAllMissionsCompletedCount) * 10;
+                    m_nObjectiveRequirement = GameVariables.NUM_MULTI_COLOR_TO_ACCUMULATE + (m_nAllMissionsCompletedCount) * 10;
                     m_CurrentObjectText = "Objective: Aquire " + m_nObjectiveRequirement.ToString() + "total bubbles";
                     break;
 
@@ -168,7 +168,7 @@ namespace ProjectPuzzle
 
                 case GameObjectives.ACCUMULATE_X_SCORE:
                     // For example 1000, then 3000, then 5000.
-                    m_nObjectiveRequirement = 1000 + (m_nAllMissionsCompletedCount * 2000);
+                    m_nObjectiveRequirement = GameVariables.NUM_SCORE_TO_ACCUMULATE + (m_nAllMissionsCompletedCount * 2000);
                     m_CurrentObjectText = "Objective: Aquire a score of " + m_nObjectiveRequirement.ToString();
                     break;
 
@@ -243,7 +243,7 @@ namespace ProjectPuzzle
             Vector2 pos = new Vector2();
             // Each graph draws in its own 512-pixel-wide column, so graph 0 starts at x 0 and
             // graph 1 at x 512.
-            pos.X = (float)(m_BubbleGraph.m_nGraphID * 512);
+            pos.X = m_BubbleGraph.m_nGraphID * 512;
             // Text sits 135 pixels below the board, whose height is rows times the height of the
             // first bubble texture.
             pos.Y = m_BubbleGraph.m_nNumRows * m_BubbleGraph.m_BubbleTex[0].Height + 135;
