@@ -82,10 +82,6 @@ namespace ProjectPuzzle
         #endregion
 
         #region RANDOM CONSTANTS
-        /// <summary>
-        /// Must not exceed the four-entry combo array made in the bomb constructor branch.
-        /// BubbleColorMatches tests the same limit with a literal 4.
-        /// </summary>
         private const int COLORS_REQUIRED_FOR_BOMB_SUCCESS = 4;
         private const int MAX_CONNECTED_BUBBLES = 8;
         /// <summary>
@@ -230,8 +226,7 @@ namespace ProjectPuzzle
                 // landed update.
                 m_BombInfo = new BombInfo();
 
-                // Sized to hold COLORS_REQUIRED_FOR_BOMB_SUCCESS entries.
-                m_BombInfo.m_BomboComboList = new BubbleColor[4];
+                m_BombInfo.m_BomboComboList = new BubbleColor[COLORS_REQUIRED_FOR_BOMB_SUCCESS];
                 m_BombInfo.m_bBombComboAchieved = false;
                 m_BombInfo.m_nCurrentColorComboIndex = 0;
 
@@ -661,7 +656,7 @@ namespace ProjectPuzzle
                 // return true only if this bubble is the color being checked AND it's not defused yet.
                 // If the bomb is defused, it will be treated just like a normal bubble, with a few exceptions
                 if (m_BubbleType == BubbleType.BUBBLE_BOMB
-                    && m_BombInfo.m_nCurrentColorComboIndex < 4
+                    && m_BombInfo.m_nCurrentColorComboIndex < COLORS_REQUIRED_FOR_BOMB_SUCCESS
                     && m_BombInfo.m_BomboComboList[m_BombInfo.m_nCurrentColorComboIndex] == color)
                     bRetValue = true;
                 // If it's color matches or it is a wildcard (which can be any color) then it is a 
@@ -754,7 +749,7 @@ namespace ProjectPuzzle
 
                             // If it has been hit the 3rd time it is deleted and stored with any bubbles
                             // it spread to to be reprocessed later to be marked for deletion
-                            if (m_nHitCount >= 3)
+                            if (m_nHitCount >= GameVariables.HITS_TO_KILL_CANCER)
                             {
                                 m_bMarkedForDeletion = true;
 

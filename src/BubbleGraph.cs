@@ -128,19 +128,19 @@ namespace ProjectPuzzle
             m_RowSelectorTexture = new SpriteMap(GameVariables.ROW_SELECTOR_TEXTURE, 1, 2, 1);
             if (GameVariables.IS_SOLO_GAME == true)
             {
-                m_RowSelectorPos = new Vector2(215, (numRows - 1) * 48 + rowSelectorOffset);
+                m_RowSelectorPos = new Vector2(215, (numRows - 1) * GameVariables.BUBBLE_HEIGHT + rowSelectorOffset);
                 m_nRowSelectorRow = numRows - 1;
             }
             else
             {
                 if (nGraphID == 0)
                 {
-                    m_RowSelectorPos = new Vector2(27, (numRows - 1) * 48 + rowSelectorOffset); //STATIC POSITION FOR NOW C:
+                    m_RowSelectorPos = new Vector2(27, (numRows - 1) * GameVariables.BUBBLE_HEIGHT + rowSelectorOffset); //STATIC POSITION FOR NOW C:
                     m_nRowSelectorRow = numRows - 1;
                 }
                 else
                 {
-                    m_RowSelectorPos = new Vector2(854, (numRows - 1) * 48 + rowSelectorOffset); //STATIC POSITION FOR NOW C:
+                    m_RowSelectorPos = new Vector2(854, (numRows - 1) * GameVariables.BUBBLE_HEIGHT + rowSelectorOffset); //STATIC POSITION FOR NOW C:
                     m_nRowSelectorRow = numRows - 1;
                     m_RowSelectorSpriteEffects = SpriteEffects.FlipHorizontally;
                 }
@@ -308,7 +308,7 @@ namespace ProjectPuzzle
 
             totalDiagnolCounter = diagnolCounter + oppositeDiagnolCounter - 1;
 
-            if (totalDiagnolCounter >= 3)
+            if (totalDiagnolCounter >= GameVariables.BUBBLES_TO_MAKE_COMBO)
             {
 
                 if (bDestoryBubbles == true)
@@ -401,7 +401,7 @@ namespace ProjectPuzzle
             totalDiagnolCounter = diagnolCounter + oppositeDiagnolCounter - 1;
 
 
-            if (totalDiagnolCounter >= 3)
+            if (totalDiagnolCounter >= GameVariables.BUBBLES_TO_MAKE_COMBO)
             {
                 if (bDestoryBubbles == true)
                 {
@@ -500,7 +500,7 @@ namespace ProjectPuzzle
             // 2 below give 2 + 3 - 1 = 4.
             comboObjectiveStreak = backComboStreak + frontComboStreak - 1;
             //IF WE HAVE MORE THAN 3 BUBBLES THAT'LL MATCH IN THIS COLUMN.
-            if (comboObjectiveStreak >= 3)
+            if (comboObjectiveStreak >= GameVariables.BUBBLES_TO_MAKE_COMBO)
             {
                 if (bDestoryBubbles == true)
                 {
@@ -578,7 +578,7 @@ namespace ProjectPuzzle
                         rowComboCounter += 1;
                         m_ColSaver[c] = c;
                     }
-                    else if (rowComboCounter < 3)
+                    else if (rowComboCounter < GameVariables.BUBBLES_TO_MAKE_COMBO)
                     {
                         ClearColSaver();
                         rowComboCounter = 1;
@@ -587,7 +587,7 @@ namespace ProjectPuzzle
                 }
             }
 
-            if (rowComboCounter >= 3)
+            if (rowComboCounter >= GameVariables.BUBBLES_TO_MAKE_COMBO)
             {
                 if (bDestoryBubbles == true)
                 {
@@ -720,20 +720,18 @@ namespace ProjectPuzzle
             }
             else//IF THE ROW IS HOMOGENEOUS
             {
-                // The loop casts 0..3 to BubbleColor, so the first four enum values are taken to
-                // be the four playable colours.
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; i++)
                 {
                     //IF THE BOTTOM ROW IS DESTROYED, WE GET 2 SPECIAL BUBBLES OF EACH COLOR.
-                    AddInventoryObjective((Bubble.BubbleColor)i, 2);
-                    m_BubbleInventory.ChangeBubbleColorCount((Bubble.BubbleColor)i, false, 2);
+                    AddInventoryObjective((Bubble.BubbleColor)i, GameVariables.SAME_COLOR_ROW_COLOR_ADDER);
+                    m_BubbleInventory.ChangeBubbleColorCount((Bubble.BubbleColor)i, false, GameVariables.SAME_COLOR_ROW_COLOR_ADDER);
                 }
 
                 //Since the player will enter in order to highlight, we need to take out 1 of the highlighted color
                 //from the inventory.
                 m_BubbleInventory.ChangeBubbleColorCount(color, false, 1);
 
-                int NumberOfRows = 3;
+                int NumberOfRows = GameVariables.SAME_COLOR_ROW_COMBO;
                 int startRow = m_nRowSelectorRow;
                 bool startRowReachedBottom = false;
                 int startRowCounter = 1;
@@ -947,7 +945,7 @@ namespace ProjectPuzzle
                     // Every level-up cuts the spawn interval by 8%. For example, 1.2 s becomes
                     // 1.104 s and then about 1.016 s. The value stays above zero, and the clamp
                     // only guards against it going negative.
-                    GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] -= 0.08f * GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY];
+                    GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] -= GameVariables.SPAWN_TIME_MULTIPLIER * GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY];
                     if (GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] < 0)
                     {
                         GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] = 0;
@@ -958,11 +956,11 @@ namespace ProjectPuzzle
             {
                 // In arcade mode the level goes up every 30 seconds of play, counted by
                 // m_fDifficultTimer.
-                if (m_fDifficultTimer >= 30.0f)
+                if (m_fDifficultTimer >= GameVariables.LEVEL_UP_TIMER)
                 {
                     m_fDifficultTimer = 0;
                     m_Level++;
-                    GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] -= 0.08f * GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY];
+                    GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] -= GameVariables.SPAWN_TIME_MULTIPLIER * GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY];
                     if (GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] < 0)
                     {
                         GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] = 0;
@@ -1043,7 +1041,7 @@ namespace ProjectPuzzle
             }
 
             m_bPlayerLost = false;
-            GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] -= 0.08f * GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY];
+            GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] -= GameVariables.SPAWN_TIME_MULTIPLIER * GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY];
             if (GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] < 0)
             {
                 GameVariables.BUBBLE_SPAWN_TIME[(int)GameVariables.GAME_DIFFICULTY] = 0;
@@ -1077,7 +1075,7 @@ namespace ProjectPuzzle
                 }
             }
 
-            for (int k = 0; k < 4; k++)
+            for (int k = 0; k < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; k++)
             {
                 m_BubbleInventory.ChangeBubbleColorCount((Bubble.BubbleColor)k, false, 3);
             }
@@ -1191,7 +1189,7 @@ namespace ProjectPuzzle
             // In solo play the first connected pad of the four drives the board. Otherwise board 0
             // takes the first connected pad and board 1 the second. If fewer are connected, the
             // last pad polled is used.
-            for (int nPLayerIndex = 0; nPLayerIndex < 4; nPLayerIndex++)
+            for (int nPLayerIndex = 0; nPLayerIndex < InputState.MaxInputs; nPLayerIndex++)
             {
                 if (GameVariables.IS_SOLO_GAME == true)
                 {
@@ -1412,19 +1410,19 @@ namespace ProjectPuzzle
                     break;
                 case RowSelectorMovement.MOVEMENT_UP:
                     m_RowSelectorPos.Y -= 3;
-                    // The selector slides 3 pixels per frame toward row * 48 + offset and then
-                    // snaps to it, so the row index changes at once while the sprite catches up.
-                    if (m_RowSelectorPos.Y <= (m_nRowSelectorRow * 48 + rowSelectorOffset))
+                    // The selector slides 3 pixels per frame toward row * BUBBLE_HEIGHT + offset and
+                    // then snaps to it, so the row index changes at once while the sprite catches up.
+                    if (m_RowSelectorPos.Y <= (m_nRowSelectorRow * GameVariables.BUBBLE_HEIGHT + rowSelectorOffset))
                     {
-                        m_RowSelectorPos.Y = m_nRowSelectorRow * 48 + rowSelectorOffset;
+                        m_RowSelectorPos.Y = m_nRowSelectorRow * GameVariables.BUBBLE_HEIGHT + rowSelectorOffset;
                         m_RowMovement = RowSelectorMovement.MOVEMENT_NONE;
                     }
                     break;
                 case RowSelectorMovement.MOVEMENT_DOWN:
                     m_RowSelectorPos.Y += 3;
-                    if (m_RowSelectorPos.Y >= (m_nRowSelectorRow * 48 + rowSelectorOffset))
+                    if (m_RowSelectorPos.Y >= (m_nRowSelectorRow * GameVariables.BUBBLE_HEIGHT + rowSelectorOffset))
                     {
-                        m_RowSelectorPos.Y = m_nRowSelectorRow * 48 + rowSelectorOffset;
+                        m_RowSelectorPos.Y = m_nRowSelectorRow * GameVariables.BUBBLE_HEIGHT + rowSelectorOffset;
                         m_RowMovement = RowSelectorMovement.MOVEMENT_NONE;
                     }
                     break;
@@ -1632,19 +1630,19 @@ namespace ProjectPuzzle
             //RESET THE ROWSELECTOR POSITIONS
             if (GameVariables.IS_SOLO_GAME == true)
             {
-                m_RowSelectorPos = new Vector2(215, (m_nNumRows - 1) * 48 + rowSelectorOffset);
+                m_RowSelectorPos = new Vector2(215, (m_nNumRows - 1) * GameVariables.BUBBLE_HEIGHT + rowSelectorOffset);
                 m_nRowSelectorRow = m_nNumRows - 1;
             }
             else
             {
                 if (m_nGraphID == 0)
                 {
-                    m_RowSelectorPos = new Vector2(27, (m_nNumRows - 1) * 48 + rowSelectorOffset); //STATIC POSITION FOR NOW C:
+                    m_RowSelectorPos = new Vector2(27, (m_nNumRows - 1) * GameVariables.BUBBLE_HEIGHT + rowSelectorOffset); //STATIC POSITION FOR NOW C:
                     m_nRowSelectorRow = m_nNumRows - 1;
                 }
                 else
                 {
-                    m_RowSelectorPos = new Vector2(854, (m_nNumRows - 1) * 48 + rowSelectorOffset); //STATIC POSITION FOR NOW C:
+                    m_RowSelectorPos = new Vector2(854, (m_nNumRows - 1) * GameVariables.BUBBLE_HEIGHT + rowSelectorOffset); //STATIC POSITION FOR NOW C:
                     m_nRowSelectorRow = m_nNumRows - 1;
                     m_RowSelectorSpriteEffects = SpriteEffects.FlipHorizontally;
                 }
@@ -1799,12 +1797,12 @@ namespace ProjectPuzzle
                 levelAdditive = 2;
             }
             if (m_GameObjective.CurrentObjective == GameObjectives.DESTROY_COMBO_COLUMN_WITH_X_BALLS
-                && comboCounter >= 3 + levelAdditive)
+                && comboCounter >= GameVariables.NUM_BALLS_TO_COMBO + levelAdditive)
             {
                 m_nColumnComboCounter += 1;
             }
             else if (m_GameObjective.CurrentObjective == GameObjectives.DESTROY_COMBO_DIAGNOL_WITH_X_BALLS
-                && comboCounter >= 3 + levelAdditive)
+                && comboCounter >= GameVariables.NUM_BALLS_TO_COMBO + levelAdditive)
             {
                 m_nDiagnolComboCounter += 1;
             }
@@ -1891,14 +1889,14 @@ namespace ProjectPuzzle
             }
             //SETS THE HIGHLIGHTS FOR EACH TYPE OF COUNT
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < (int)Bubble.BubbleColor.MAX_BUBBLE_COLORS; i++)
             {
                 // This uses the same three-row walk as the full-row clear in DestroyBubbleByColor.
                 // It stops after the first colour that fills the row, so other highlights are
                 // skipped.
                 if (SameColorRow(m_nRowSelectorRow, (Bubble.BubbleColor)i, false) == true)
                 {
-                    int NumberOfRows2 = 3;
+                    int NumberOfRows2 = GameVariables.SAME_COLOR_ROW_COMBO;
                     int startRow2 = m_nRowSelectorRow;
                     int startRow2Counter = 1;
                     bool startRow2ReachedBottom = false;
@@ -2021,7 +2019,7 @@ namespace ProjectPuzzle
             // bubbles.
             if (chance < cancerAdditive)
             {
-                m_BubbleList.Add(new Bubble(GameVariables.BUBBLE_TYPE_TEXTURE[m_Random.Next(4)], m_nCurrentSpawnCol, m_nGraphID,
+                m_BubbleList.Add(new Bubble(GameVariables.BUBBLE_TYPE_TEXTURE[m_Random.Next((int)Bubble.BubbleColor.MAX_BUBBLE_COLORS)], m_nCurrentSpawnCol, m_nGraphID,
                     Bubble.BubbleType.BUBBLE_COMBO_REQUIRED));
             }
             else if (chance >= cancerAdditive && chance < (cancerSpawnChance + cancerAdditive))
@@ -2049,7 +2047,7 @@ namespace ProjectPuzzle
 
                 if (leastExistingColor == Bubble.BubbleColor.BUBBLE_COLOR_NONE)
                 {
-                    m_BubbleList.Add(new Bubble(m_BubbleTex[m_Random.Next(4)], m_nCurrentSpawnCol, m_nGraphID, Bubble.BubbleType.BUBBLE_NORMAL));
+                    m_BubbleList.Add(new Bubble(m_BubbleTex[m_Random.Next((int)Bubble.BubbleColor.MAX_BUBBLE_COLORS)], m_nCurrentSpawnCol, m_nGraphID, Bubble.BubbleType.BUBBLE_NORMAL));
                     return;
                 }
 
@@ -2067,7 +2065,7 @@ namespace ProjectPuzzle
                     Bubble.BubbleColor PickedColor;
                     do
                     {
-                        PickedColor = (Bubble.BubbleColor)m_Random.Next(4);
+                        PickedColor = (Bubble.BubbleColor)m_Random.Next((int)Bubble.BubbleColor.MAX_BUBBLE_COLORS);
                     } while (PickedColor == leastExistingColor);
 
                     m_BubbleList.Add(new Bubble(m_BubbleTex[(int)PickedColor],
