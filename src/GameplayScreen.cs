@@ -54,7 +54,7 @@ namespace ProjectPuzzle
         public Melvin m_Melvin;
         Texture2D melvinTexture;
         
-        public int m_nSmallestRow = 12;
+        public int m_nSmallestRow = GameVariables.NUM_GAME_ROWS;
 
         Random random = new Random();
         
@@ -339,7 +339,7 @@ namespace ProjectPuzzle
 
 				// Each graph is built as a 12 by 6 board for its player index and bound to that
 				// player's inventory, which must already exist from the branch above.
-				m_BubbleGraph[i] = m_BubbleFactory.CreateBubbleGraph(bubbleTex, 12, 6, i, m_BubbleInventory[i], this);
+				m_BubbleGraph[i] = m_BubbleFactory.CreateBubbleGraph(bubbleTex, GameVariables.NUM_GAME_ROWS, GameVariables.NUM_GAME_COLS, i, m_BubbleInventory[i], this);
 
                 m_BubbleGraph[i].SetNumPlayers(ScreenManager.GameVariables.m_nNumPlayers);
                 if (i == 0)
@@ -390,7 +390,7 @@ namespace ProjectPuzzle
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
             // Reset to the full row count each frame before players update, so it can be reduced
             // again from fresh values.
-            m_nSmallestRow = 12;
+            m_nSmallestRow = GameVariables.NUM_GAME_ROWS;
 
 
             if (m_BubbleGraph[0] != null)
@@ -607,9 +607,7 @@ namespace ProjectPuzzle
             // with the bubbles drawn by the graph on top, each layer covering the one behind.
             spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
 
-            Vector2 zeorpos = new Vector2();
-            zeorpos.X = 0;
-            zeorpos.Y = 0;
+            Vector2 zeroPos = Vector2.Zero;
 
 			// Background index is level offset plus emotional state: offsets 0, 3, 6, 9 each
 			// select a group of three textures in calm, tense, panic order, so level 7 in the
@@ -617,7 +615,7 @@ namespace ProjectPuzzle
 			// on m_CurrentEmotionalState never holding NUM_EMOTIONAL_STATES itself, or the index
 			// walks into the next level's group or past the array.
 			spriteBatch.Draw(backgroundTexture[(m_nCurrenLevelOffset + (int)m_CurrentEmotionalState)], 
-                zeorpos, 
+                zeroPos, 
                 null, 
                 Color.White, 
                 0.0f, 
@@ -627,7 +625,7 @@ namespace ProjectPuzzle
                 1.0f);
 			
             //Draw melvin
-            m_Melvin.Draw(gameTime, spriteBatch, zeorpos);
+            m_Melvin.Draw(gameTime, spriteBatch, zeroPos);
            
             for (int i = 0; i < ScreenManager.GameVariables.m_nNumPlayers; i++ )
             {
