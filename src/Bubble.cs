@@ -108,10 +108,6 @@ namespace ProjectPuzzle
 
         public bool m_bMarkedForDeletion;
 
-        /// <summary>
-        /// Serves as the frame delay of the looping animations and as the last blink threshold
-        /// fraction in FlashBubbleCancer, so changing it changes both.
-        /// </summary>
         private const float m_fTimeBetweenFrames = 0.25f;
 
         // bubble highlighter sprite
@@ -442,9 +438,9 @@ namespace ProjectPuzzle
             {
                 m_fBlinkTimerMax = 0.5f;
             }
-            else if (timeLeft >= m_TimeToBecomeCancer * m_fTimeBetweenFrames)
+            else if (timeLeft >= m_TimeToBecomeCancer * 0.25f)
             {
-                m_fBlinkTimerMax = m_fTimeBetweenFrames;
+                m_fBlinkTimerMax = 0.25f;
             }
             else
             {

@@ -131,10 +131,7 @@ namespace ProjectPuzzle
         /// </summary>
         public static int JUST_PAUSED = 0;
         public static bool BUBBLE_HIGHLIGHTS_ON = true;
-        /// <summary>
-        /// NUM_HOW_TO_PLAY_SCREENS * 2 gives 12 slots, the same size as the team array below.
-        /// </summary>
-        public static TopTenEntry[] HIGH_SCORE_ENTRY = new TopTenEntry[NUM_HOW_TO_PLAY_SCREENS * 2];
+        public static TopTenEntry[] HIGH_SCORE_ENTRY = new TopTenEntry[12];
         public static TopTenList HIGH_SCORE_LIST;
         public static TopTenEntry[] HIGH_SCORE_ENTRY_TEAM = new TopTenEntry[12];
         public static TopTenList HIGH_SCORE_LIST_TEAM;
