@@ -150,7 +150,7 @@ namespace ProjectPuzzle
             m_nBottomRowComboCounter = 0;
             m_nColumnComboCounter = 0;
             m_nDestroyedBubbleCount = 0;
-            m_ObjectiveBubbleColor = Bubble.BubbleColor.BUBBLE_COLOR_NONE; ;
+            m_ObjectiveBubbleColor = Bubble.BubbleColor.BUBBLE_COLOR_NONE;
 
             m_nScoreCounter = 0;
             m_nInventoryCounter = 0;
@@ -1468,13 +1468,11 @@ namespace ProjectPuzzle
             }
 
             m_BubbleInventory.Draw(gameTime, spriteBatch);
-            Vector2 pos = m_nGraphID == 0 ? GameVariables.PLAYER_ONE_SCORE_TEXT_POS : GameVariables.PLAYER_TWO_SCORE_TEXT_POS;
-            pos = m_nGraphID == 0 ? GameVariables.PLAYER_ONE_SCORE_POS : GameVariables.PLAYER_TWO_SCORE_POS;
+            Vector2 pos = m_nGraphID == 0 ? GameVariables.PLAYER_ONE_SCORE_POS : GameVariables.PLAYER_TWO_SCORE_POS;
             pos.X -= m_BubbleInventory.m_SpriteFont.MeasureString(m_Score.ToString()).X;
             spriteBatch.DrawString(m_BubbleInventory.m_SpriteFont, m_Score.ToString(), pos, Color.Black);
 
-            Vector2 levelPos = m_nGraphID == 0 ? GameVariables.PLAYER_ONE_LEVEL_TEXT_POS : GameVariables.PLAYER_TWO_LEVEL_TEXT_POS;
-            levelPos = m_nGraphID == 0 ? GameVariables.PLAYER_ONE_LEVEL_POS : GameVariables.PLAYER_TWO_LEVEL_POS;
+            Vector2 levelPos = m_nGraphID == 0 ? GameVariables.PLAYER_ONE_LEVEL_POS : GameVariables.PLAYER_TWO_LEVEL_POS;
             levelPos.X -= m_BubbleInventory.m_SpriteFont.MeasureString(m_Level.ToString()).X;
             spriteBatch.DrawString(m_BubbleInventory.m_SpriteFont, m_Level.ToString(), levelPos, Color.Black);
 

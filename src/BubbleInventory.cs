@@ -128,7 +128,7 @@ namespace ProjectPuzzle
             m_Battery[3].m_Position = new Vector2(m_GameplayScreen.gameBoardPos[nPlayerID].X + xOffset + (width + width / 4), yDelta + 50);
             
             xOffset = GameVariables.IS_SOLO_GAME ? 30 : 20;
-            yDelta = GameVariables.IS_SOLO_GAME ? 5 : 5;
+            yDelta = 5;
             m_Battery[0].m_BatteryCharge.m_Position = m_Battery[0].m_Position;
             m_Battery[0].m_BatteryCharge.m_Position.X += xOffset;
             m_Battery[0].m_BatteryCharge.m_Position.Y += yDelta;
@@ -297,8 +297,8 @@ namespace ProjectPuzzle
         //! Set the sprite
         void UpdateBatteryPercentage(Bubble.BubbleColor color)
         {
-            float fCurrent = (float)m_BubbleColorBank[(int)color];
-            float fDivider = (float)m_nStartingAmount;
+            float fCurrent = m_BubbleColorBank[(int)color];
+            float fDivider = m_nStartingAmount;
 
             BatteryState state = m_Battery[(int)color].m_CurrentState;
 

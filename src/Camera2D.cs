@@ -41,11 +41,8 @@ namespace ProjectPuzzle
 
         public Vector2 ApplyTransformations(Object o)
         {
-            Vector2 objLocation = new Vector2();
             // Converts a world position to screen space by subtracting the camera position.
-            objLocation = o.m_Pos - cameraPosition;
-            
-            return objLocation;
+            return o.m_Pos - cameraPosition;
         }
 
         public void Translate(Vector2 moveVector, GameTime gameTime)

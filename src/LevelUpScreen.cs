@@ -35,7 +35,7 @@ namespace ProjectPuzzle
             m_nCurrentLevel = _CurrentLevel;
             ulong totalScore = m_Player1Stats.m_CurrentLevelScore + m_Player2Stats.m_CurrentLevelScore;
             // Example: scores 333 and 667 give 33.3, truncated to 33.
-            m_nPlayer1Contribution = (int)(((float)m_Player1Stats.m_CurrentLevelScore / (float)totalScore) * 100);
+            m_nPlayer1Contribution = (int)(((float)m_Player1Stats.m_CurrentLevelScore / totalScore) * 100);
             // Player 2 takes the remainder, so the two shares always add to 100. In the example,
             // that is 67.
             m_nPlayer2Contribution = 100 - m_nPlayer1Contribution;

@@ -108,7 +108,7 @@ namespace ProjectPuzzle
             {
                 // The hint depends on currentMode matching the GameMode values, so the order of
                 // gameplayModes must follow that enum.
-                switch ((int)currentMode)
+                switch (currentMode)
                 {
                     case (int)GameMode.GAMEMODE_SURVIVAL:
                         ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Obtain scores to progress through levels", new Vector2(180, 700), Color.Moccasin);
