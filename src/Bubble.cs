@@ -492,7 +492,7 @@ namespace ProjectPuzzle
             }
 
             // Saves the colour frame so it comes back once the 0.1 s tick flash ends.
-            int nTemp = m_AnimationSet.m_nCurrentFrame;
+            int nColorFrame = m_AnimationSet.m_nCurrentFrame;
             m_BombInfo.m_fBombCountdownTimer -= (float)gameTime.ElapsedGameTime.TotalSeconds;
 
             // To get the result as a string for the user to see, we need a variable to store at least an integer value.
@@ -512,7 +512,7 @@ namespace ProjectPuzzle
 
             if (m_fBlinkTimer <= 0)
             {
-                m_AnimationSet.m_nCurrentFrame = nTemp;
+                m_AnimationSet.m_nCurrentFrame = nColorFrame;
             }
             else
             {
@@ -822,9 +822,7 @@ namespace ProjectPuzzle
         /// </summary>
         public void SetLightning(LightningType lightningType)
         {
-            LightningType type = lightningType;
-
-            switch (type)
+            switch (lightningType)
             {
                 case LightningType.LIGHTNING_ROW:
                     m_LightningSpriteEffects = SpriteEffects.None;

@@ -57,13 +57,13 @@ namespace ProjectPuzzle
             }
             else
             {
-                MenuEntry m_PrevPage, m_NextPage1;
-                m_NextPage1 = new MenuEntry("Next", new Vector2(520, 690));
+                MenuEntry m_PrevPage;
+                m_NextPage = new MenuEntry("Next", new Vector2(520, 690));
                 m_PrevPage = new MenuEntry("Prev", new Vector2(520, 710));
-                m_NextPage1.Selected += NextMenuEntrySelected;
+                m_NextPage.Selected += NextMenuEntrySelected;
                 m_PrevPage.Selected += BackMenuEntrySelected;
 
-                MenuEntries.Add(m_NextPage1);
+                MenuEntries.Add(m_NextPage);
                 MenuEntries.Add(m_PrevPage);
             }
 
@@ -86,7 +86,7 @@ namespace ProjectPuzzle
 
             for (int i = 0; i < m_nNumStrings; ++i)
             {
-                m_HowToPlayText[i] = new string(GameVariables.HOW_TO_PLAY[m_nStartingString].ToCharArray());
+                m_HowToPlayText[i] = GameVariables.HOW_TO_PLAY[m_nStartingString];
 
                 m_TextPos[i] = new Wrapper();
                 ++m_nStartingString;
@@ -168,8 +168,7 @@ namespace ProjectPuzzle
             {
                 // Screenshots load by consecutive number, so LoadContent advances
                 // m_nStartingScreenshotNumber past this page's images before Next reads it.
-                string unloaded = "ScreenShot" + m_nStartingScreenshotNumber.ToString();
-                m_Screenshot[i] = content.Load<Texture2D>(unloaded);
+                m_Screenshot[i] = content.Load<Texture2D>("ScreenShot" + m_nStartingScreenshotNumber.ToString());
                 ++m_nStartingScreenshotNumber;
             }
             // Pages with two strings also place the second screenshot at the lower left, opposite
