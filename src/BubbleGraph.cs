@@ -1894,34 +1894,34 @@ namespace ProjectPuzzle
                 // skipped.
                 if (SameColorRow(m_nRowSelectorRow, (Bubble.BubbleColor)i, false) == true)
                 {
-                    int NumberOfRows2 = GameVariables.SAME_COLOR_ROW_COMBO;
-                    int startRow2 = m_nRowSelectorRow;
-                    int startRow2Counter = 1;
-                    bool startRow2ReachedBottom = false;
+                    int NumberOfRows = GameVariables.SAME_COLOR_ROW_COMBO;
+                    int startRow = m_nRowSelectorRow;
+                    int startRowCounter = 1;
+                    bool startRowReachedBottom = false;
 
-                    while (NumberOfRows2 > 0)
+                    while (NumberOfRows > 0)
                     {
                         for (int column = 0; column < m_nNumCols; column++)
                         {
-                            if (IsNodeNull(m_BubbleArray[startRow2, column]) == false)
+                            if (IsNodeNull(m_BubbleArray[startRow, column]) == false)
                             {
-                                m_BubbleArray[startRow2, column].SetCurrentAnim(Bubble.BubbleAnimations.BUBBLE_COMBOABLE);
+                                m_BubbleArray[startRow, column].SetCurrentAnim(Bubble.BubbleAnimations.BUBBLE_COMBOABLE);
                             }
                         }
 
-                        NumberOfRows2--;
+                        NumberOfRows--;
 
-                        if (startRow2 >= (m_nNumRows - 1) || startRow2ReachedBottom == true)
+                        if (startRow >= (m_nNumRows - 1) || startRowReachedBottom == true)
                         {
-                            startRow2 = m_nRowSelectorRow - startRow2Counter;
-                            startRow2Counter += 1;
-                            startRow2ReachedBottom = true;
+                            startRow = m_nRowSelectorRow - startRowCounter;
+                            startRowCounter += 1;
+                            startRowReachedBottom = true;
 
 
                         }
                         else
                         {
-                            startRow2 += 1;
+                            startRow += 1;
                         }
 
                     }
@@ -1973,31 +1973,31 @@ namespace ProjectPuzzle
         private void CreateBubble()
         {
             int chance = m_Random.Next(1000);
-            int easyAdditive = 0;
-            int normalAdditive = 0;
-            int hardAdditive = 0;
-            int comboChance = 25;
-            int comboAdditive = 0;
-            int cancerAdditive = 50;
+            int wildcardLevelStep = 0;
+            int cancerLevelStep = 0;
+            int bombLevelStep = 0;
+            int wildcardSpawnChance = 25;
+            int bombSpawnChance = 0;
+            int comboRequiredChance = 50;
             int cancerSpawnChance = 0;
 
             switch (GameVariables.GAME_DIFFICULTY)
             {
 
                 case GameDifficulty.DIFFICULTY_EASY:
-                    normalAdditive = 2;
-                    easyAdditive = 5;
-                    hardAdditive = 2;
+                    cancerLevelStep = 2;
+                    wildcardLevelStep = 5;
+                    bombLevelStep = 2;
                     break;
                 case GameDifficulty.DIFFICULTY_NORMAL:
-                    normalAdditive = 2;
-                    easyAdditive = 4;
-                    hardAdditive = 2;
+                    cancerLevelStep = 2;
+                    wildcardLevelStep = 4;
+                    bombLevelStep = 2;
                     break;
                 case GameDifficulty.DIFFICULTY_HARD:
-                    normalAdditive = 3;
-                    easyAdditive = 3;
-                    hardAdditive = 3;
+                    cancerLevelStep = 3;
+                    wildcardLevelStep = 3;
+                    bombLevelStep = 3;
                     break;
             }
             // From level 4, the cancer, wildcard and bomb chances grow by difficulty-based steps
@@ -2005,9 +2005,9 @@ namespace ProjectPuzzle
             // is 25 out of 1000.
             if (m_Level > 3)
             {
-                cancerSpawnChance += ((int)m_Level * normalAdditive) + 5;
-                comboChance += (int)m_Level * easyAdditive;
-                comboAdditive += ((int)m_Level * hardAdditive) + 5;
+                cancerSpawnChance += ((int)m_Level * cancerLevelStep) + 5;
+                wildcardSpawnChance += (int)m_Level * wildcardLevelStep;
+                bombSpawnChance += ((int)m_Level * bombLevelStep) + 5;
             }
 
 
@@ -2015,26 +2015,26 @@ namespace ProjectPuzzle
             // The ranges are laid out back to back on a roll from 0 to 999. The first 50 give
             // combo-required bubbles, followed by cancer, wildcard and bomb. The rest are normal
             // bubbles.
-            if (chance < cancerAdditive)
+            if (chance < comboRequiredChance)
             {
                 m_BubbleList.Add(new Bubble(GameVariables.BUBBLE_TYPE_TEXTURE[m_Random.Next((int)Bubble.BubbleColor.MAX_BUBBLE_COLORS)], m_nCurrentSpawnCol, m_nGraphID,
                     Bubble.BubbleType.BUBBLE_COMBO_REQUIRED));
             }
-            else if (chance >= cancerAdditive && chance < (cancerSpawnChance + cancerAdditive))
+            else if (chance >= comboRequiredChance && chance < (cancerSpawnChance + comboRequiredChance))
             {
 
                 m_BubbleList.Add(new Bubble(GameVariables.CANCER_TEXTURE, m_nCurrentSpawnCol, m_nGraphID,
                     Bubble.BubbleType.BUBBLE_CANCER));
             }
-            else if (chance >= (cancerSpawnChance + cancerAdditive) &&
-                       chance < (comboChance + cancerSpawnChance + cancerAdditive))
+            else if (chance >= (cancerSpawnChance + comboRequiredChance) &&
+                       chance < (wildcardSpawnChance + cancerSpawnChance + comboRequiredChance))
             {
 
                 m_BubbleList.Add(new Bubble(GameVariables.WILDCARD_TEXTURE, m_nCurrentSpawnCol, m_nGraphID,
                     Bubble.BubbleType.BUBBLE_WILDCARD));
             }
-            else if (chance >= comboChance + cancerSpawnChance + cancerAdditive &&
-                     chance < comboAdditive + comboChance + cancerSpawnChance + cancerAdditive)
+            else if (chance >= wildcardSpawnChance + cancerSpawnChance + comboRequiredChance &&
+                     chance < bombSpawnChance + wildcardSpawnChance + cancerSpawnChance + comboRequiredChance)
             {
                 m_BubbleList.Add(new Bubble(GameVariables.BOMB_TEXTURE, m_nCurrentSpawnCol, m_nGraphID, Bubble.BubbleType.BUBBLE_BOMB));
             }
