@@ -160,8 +160,8 @@ namespace ProjectPuzzle
             spriteBatch.DrawString(
                 m_Font, m_WrappedString,
                 new Vector2(
-                    (float)m_Bounds.X,
-                    (float)m_Bounds.Y),
+                    m_Bounds.X,
+                    m_Bounds.Y),
                     m_TextColor);
         }
 
@@ -173,8 +173,8 @@ namespace ProjectPuzzle
             spriteBatch.DrawString(
                 m_Font, m_WrappedString,
                 new Vector2(
-                    (float)m_Bounds.X,
-                    (float)m_Bounds.Y),
+                    m_Bounds.X,
+                    m_Bounds.Y),
                     color);
         }
         #endregion Functions
