@@ -37,8 +37,8 @@ namespace ProjectPuzzle
         /// </summary>
         static int currentDifficulty = 1;
         static int currentMode = 0;
-        static int musicOn = (int)SoundOptions.MEDIUM_OPTION;
-        static int soundOn = (int)SoundOptions.MEDIUM_OPTION;
+        static int musicVolume = (int)SoundOptions.MEDIUM_OPTION;
+        static int soundVolume = (int)SoundOptions.MEDIUM_OPTION;
 
         public OptionsMenuScreen() : base("")
         {
@@ -73,8 +73,8 @@ namespace ProjectPuzzle
         {
             difficultyModeMenuEntry.Text = "Difficulty Mode:  " + difficultyModes[currentDifficulty];
             gameplayModeMenuEntry.Text = "Gameplay Mode:  " + gameplayModes[currentMode];
-            musicEntry.Text = "Music: " + soundOptions[musicOn];
-            soundEntry.Text = "Sound: " + soundOptions[soundOn];
+            musicEntry.Text = "Music: " + soundOptions[musicVolume];
+            soundEntry.Text = "Sound: " + soundOptions[soundVolume];
         }
 
         public override void HandleInput(InputState input)
@@ -185,22 +185,22 @@ namespace ProjectPuzzle
 
             if (m_bIncease)
             {
-                musicOn++;
+                musicVolume++;
 
                 // Bounds come from the enum count, so the soundOptions array must have the same
                 // number of names in the same order.
-                if (musicOn >= (int)SoundOptions.NUM_SOUND_OPTIONS)
-                    musicOn = 0;
+                if (musicVolume >= (int)SoundOptions.NUM_SOUND_OPTIONS)
+                    musicVolume = 0;
             }
             else
             {
-                musicOn--;
+                musicVolume--;
 
-                if (musicOn < 0)
-                    musicOn = (int)SoundOptions.NUM_SOUND_OPTIONS - 1;
+                if (musicVolume < 0)
+                    musicVolume = (int)SoundOptions.NUM_SOUND_OPTIONS - 1;
             }
 
-            switch ((SoundOptions)musicOn)
+            switch ((SoundOptions)musicVolume)
             {
                 case SoundOptions.OFF_OPTION:
                     GameVariables.MUSIC_ON = false;
@@ -238,20 +238,20 @@ namespace ProjectPuzzle
 
             if (m_bIncease)
             {
-                soundOn++;
+                soundVolume++;
 
-                if (soundOn >= (int)SoundOptions.NUM_SOUND_OPTIONS)
-                    soundOn = 0;
+                if (soundVolume >= (int)SoundOptions.NUM_SOUND_OPTIONS)
+                    soundVolume = 0;
             }
             else
             {
-                soundOn--;
+                soundVolume--;
 
-                if (soundOn < 0)
-                    soundOn = (int)SoundOptions.NUM_SOUND_OPTIONS - 1;
+                if (soundVolume < 0)
+                    soundVolume = (int)SoundOptions.NUM_SOUND_OPTIONS - 1;
             }
 
-            switch ((SoundOptions)soundOn)
+            switch ((SoundOptions)soundVolume)
             {
                 case SoundOptions.OFF_OPTION:
                     // Off only clears the flag; the category volume keeps its last value for when
