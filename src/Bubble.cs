@@ -493,7 +493,7 @@ namespace ProjectPuzzle
 
             // Saves the colour frame so it comes back once the 0.1 s tick flash ends.
             int nColorFrame = m_AnimationSet.m_nCurrentFrame;
-            m_BombInfo.m_fBombCountdownTimer -= (float)gameTime.ElapsedGameTime.TotalSeconds;
+            m_BombInfo.m_fBombCountdownTimer -= deltaTime;
 
             // To get the result as a string for the user to see, we need a variable to store at least an integer value.
             // We are getting a whole number so there is no need for anything more precise
